@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DialogAnimation : MonoBehaviour
+{
+    // Closes the dialog this script sits on.
+    public void exitAnimation()
+    {
+        this.gameObject.SetActive(false);
+    }
+}
