@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,9 +13,24 @@ using Xunit;
 // Each test starts a new run of the program: fresh Constants, no saved prefs, the store unpaid, signed out.
 public abstract class GameTest : IDisposable
 {
+    static readonly FieldInfo[] ConstantsField = typeof(Constants).GetFields(BindingFlags.Static | BindingFlags.Public);
+    static readonly Dictionary<FieldInfo, object> StartValues = ConstantsField.ToDictionary(f => f, f => Copy(f.GetValue(null)));
+
+    static object Copy(object value)
+    {
+        return value is Array array ? array.Clone() : value;
+    }
+
+    // What the program printed: Debug.Log lines and what the stand-ins did.
+    protected readonly StringWriter output = new StringWriter();
+
     protected GameTest()
     {
-        typeof(Constants).TypeInitializer.Invoke(null, null);
+        Console.SetOut(output);
+        foreach (FieldInfo field in ConstantsField)
+        {
+            field.SetValue(null, Copy(StartValues[field]));
+        }
         GSSInAppPurchases.answersPaid = false;
         GooglePlayCenterWrapper.signedIn = false;
         Engine.Reset();
