@@ -121,6 +121,7 @@ public static class Program
             line += button != null && !button.interactable ? " (not interactable)" : "";
             line += sound != null && sound.mute ? " (muted)" : "";
             line += g.transform.localPosition.ToString() != new Vector3().ToString() ? " at " + g.transform.position : "";
+            line += g.transform.localScale.ToString() != new Vector3(1, 1, 1).ToString() ? " scale " + g.transform.localScale : "";
             Console.WriteLine(line);
         }
     }

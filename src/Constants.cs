@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shared static state read and written directly by the scene scripts. Nothing in this file resets
-/// it between levels.
+/// Shared static state read and written directly by the scene scripts. GamePlay_Script.Awake resets
+/// the level flags and the kill count when a level starts.
 /// </summary>
 public class Constants
 {

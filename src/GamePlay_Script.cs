@@ -55,6 +55,14 @@ public class GamePlay_Script : MonoBehaviour
         //Setting timeScale 1
         Time.timeScale = 1;
 
+        // A level starts with every level flag false and no kills
+        Constants.Level_Failed_State = false;
+        Constants.Level_Completed_State = false;
+        Constants.Level_Paused_State = false;
+        Constants.Level_Home_State = false;
+        Constants.Level_Playing_State = false;
+        Constants.enemyDiedCouter = 0;
+
         //Setting GP_Sound
         GP_sound = GameObject.Find("GP").gameObject;
 
@@ -286,6 +294,7 @@ public class GamePlay_Script : MonoBehaviour
                 // Integer maths: with 4 kills and a LevelBonus of 100, this pays 4*100 + 100/5 =
                 // 420. A LevelBonus below 5 gives no flat part.
                 Constants.CashInHand += (Constants.enemyDiedCouter * Constants.LevelBonus) + Constants.LevelBonus / 5;
+                PlayerPrefs.SetInt("CashInHand", Constants.CashInHand);
                 if (Constants.Free_Police_Mode)
                 {
                     if (Constants.enemyDiedCouter > PlayerPrefs.GetInt("BestScoreInFreeMode", 0))

@@ -21,25 +21,38 @@ public class GateOpenClose : MonoBehaviour
     {
         if (isOpenDoor)
         {
+            Vector3 openPosition = startingPostion;
             if (isMoveRight)
             {
+                openPosition.x += difference;
             }
             else if (isMoveLeft)
             {
+                openPosition.x -= difference;
             }
             else if (isMoveTop)
             {
+                openPosition.y += difference;
             }
             else if (isMoveDown)
             {
+                openPosition.y -= difference;
             }
+            if (isCloseDoor)
+            {
+                // Back on its place, so a later contact opens it again.
+                openPosition = startingPostion;
+                isOpenDoor = false;
+                isCloseDoor = false;
+            }
+            this.transform.position = openPosition;
         }
     }
 
     void OnCollisionEnter(Collision collision)
     {
-        // Only the first collision starts the timer. isOpenDoor is never reset here, so later hits
-        // are ignored.
+        // Only the first collision starts the timer. Later hits are ignored until Update has closed
+        // the gate.
         if (!isOpenDoor)
         {
             isOpenDoor = true;
