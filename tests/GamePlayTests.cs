@@ -111,13 +111,15 @@ public class GamePlayTests : GameTest
     {
         Play(1, 0);
         Constants.currentWeapon = 1;
-        Do("click PlayerController.punchButton", "move Player 6.5 0 0", "wait 0.1");
+        Do("click PlayerController.punchButton", "wait 0.6", "move Player 6.5 0 0", "wait 0.1");
+        Assert.Equal(1f, LiveBar("Guard"));
+        Do("wait 1.3", "click PlayerController.punchButton", "wait 0.3");
         Assert.Equal(1 - 10 / 15f, LiveBar("Guard"), 3);
         Do("wait 1.2", "click PlayerController.kickButton", "wait 0.5");
         Assert.True(Find("Guard").GetComponent<EnemyAI>().isDied);
         Assert.Equal("1", Text("KillCounter"));
         Assert.Equal("100", Text("KillingCash"));
-        Do("move BoomParticles -30 0 0", "wait 2");
+        Do("move BoomParticles " + At("TrackingGuard").x + " 0 " + At("TrackingGuard").z, "wait 0.1");
         Assert.Equal("2", Text("KillCounter"));
         Assert.Equal("200", Text("KillingCash"));
     }
@@ -173,6 +175,20 @@ public class GamePlayTests : GameTest
         Assert.NotNull(Find("LevelUpDialog"));
         Assert.Equal(1, PlayerPrefs.GetInt("ExperienceLevel"));
         Assert.Equal(0, PlayerPrefs.GetInt("CurrentExperience"));
+    }
+
+    [Fact]
+    public void UnlocksOnlyGoUpAndTheLastLevelStaysLast()
+    {
+        Play(1, 14);
+        Do("move Player 0 0 -24", "wait 0.1");
+        Assert.Equal(14, Constants.currentLevel);
+        Assert.Equal(14, PlayerPrefs.GetInt("unlockLevelPolice"));
+        Play(1, 0);
+        PlayerPrefs.SetInt("unlockLevelPolice", 5);
+        Do("move Player 0 0 -24", "wait 0.1");
+        Assert.Equal(1, Constants.currentLevel);
+        Assert.Equal(5, PlayerPrefs.GetInt("unlockLevelPolice"));
     }
 
     [Fact]

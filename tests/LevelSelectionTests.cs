@@ -58,6 +58,8 @@ public class LevelSelectionTests : GameTest
         Assert.True(Constants.Free_Play_Mode);
         Assert.Equal(police, Constants.Free_Police_Mode);
         Assert.Equal(!police, Constants.Free_Prison_Mode);
+        Do("wait 3");
+        Assert.Contains(police ? "kill all the guards" : "kill all the prisoners", Text("ObjTxt"));
     }
 
     [Fact]

@@ -91,8 +91,10 @@ public class MainMenuTests : GameTest
         Assert.Equal("2450", Text("CashInHand"));
         Assert.Equal(1, PlayerPrefs.GetInt("MAds"));
         Assert.Null(Find("RemoveAdsButton"));
-        Do("key escape");
+        VisitAgain();
         Assert.DoesNotContain("ad: exit ad", output.ToString());
+        Assert.Equal(1, output.ToString().Split("ad: banner shown").Length - 1);
+        Assert.Null(Find("RemoveAdsButton"));
     }
 
     void VisitAgain()
