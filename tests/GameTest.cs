@@ -13,8 +13,9 @@ using Xunit;
 // Each test starts a new run of the program: fresh Constants, no saved prefs, the store unpaid, signed out.
 public abstract class GameTest : IDisposable
 {
-    static readonly FieldInfo[] ConstantsField = typeof(Constants).GetFields(BindingFlags.Static | BindingFlags.Public);
-    static readonly Dictionary<FieldInfo, object> StartValues = ConstantsField.ToDictionary(f => f, f => Copy(f.GetValue(null)));
+    // Constants as the program starts with them, taken before any test runs.
+    static readonly Dictionary<FieldInfo, object> StartValues = typeof(Constants).GetFields(BindingFlags.Static | BindingFlags.Public)
+        .ToDictionary(f => f, f => Copy(f.GetValue(null)));
 
     static object Copy(object value)
     {
@@ -27,9 +28,9 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Console.SetOut(output);
-        foreach (FieldInfo field in ConstantsField)
+        foreach (KeyValuePair<FieldInfo, object> start in StartValues)
         {
-            field.SetValue(null, Copy(StartValues[field]));
+            start.Key.SetValue(null, Copy(start.Value));
         }
         GSSInAppPurchases.answersPaid = false;
         GooglePlayCenterWrapper.signedIn = false;
