@@ -292,7 +292,7 @@ public class EnemyAI : MonoBehaviour
                 this.isStartTracking = false;
                 this.mAnimator.SetBool("isWeaponHit", false);
                 this.mAnimator.SetBool("isRun", false);
-                this.mAnimator.SetBool("isWalk", true);
+                this.mAnimator.SetBool("isWalk", false);
                 base.rigidbody.isKinematic = true;
                 base.rigidbody.useGravity = false;
             }
@@ -488,6 +488,11 @@ public class EnemyAI : MonoBehaviour
 
     public void getPlayerHit(int pWeaponPower)
     {
+        // A hit on one that has already died, such as the companion before it is removed, does nothing.
+        if (this.isDied)
+        {
+            return;
+        }
         GotHit();
         // Damage that brings health to exactly 0 counts as a death.
         if (this.currentHealth - pWeaponPower > 0)

@@ -23,6 +23,7 @@ public class GamePlay_Script : MonoBehaviour
     private GameObject GP_sound;
     private bool level_complete_or_fail_event = false;
     private bool displayAdsOnce = false;
+    private bool isLastLevelCompleted = false;
 
     private int random_loading_number;
     //Loading Screens List lenght
@@ -246,10 +247,10 @@ public class GamePlay_Script : MonoBehaviour
     public void restart_game_play()
     {
 
-        if (Constants.Level_Completed_State == true)
+        if (Constants.Level_Completed_State == true && !isLastLevelCompleted)
         {
-            // A completion has already advanced currentLevel, so stepping back replays the same
-            // level.
+            // A completion has already advanced currentLevel, unless it was the last level, so
+            // stepping back replays the same level.
             Constants.currentLevel--;
         }
 
@@ -339,9 +340,10 @@ public class GamePlay_Script : MonoBehaviour
             if (Constants.Free_Play_Mode)
             {
                 Constants.CashInHand += (Constants.enemyDiedCouter * Constants.LevelBonus) + (Constants.LevelBonus / 5);
-                if (Constants.enemyDiedCouter > PlayerPrefs.GetInt("BestScoreInFreeMode", 0))
+                string bestScoreKey = Constants.Free_Police_Mode ? "BestScoreInFreeMode" : "BestScoreInFreePrisonMode";
+                if (Constants.enemyDiedCouter > PlayerPrefs.GetInt(bestScoreKey, 0))
                 {
-                    PlayerPrefs.SetInt("BestScoreInFreeMode", Constants.enemyDiedCouter);
+                    PlayerPrefs.SetInt(bestScoreKey, Constants.enemyDiedCouter);
                 }
             }
             else
@@ -355,6 +357,7 @@ public class GamePlay_Script : MonoBehaviour
                 if (Constants.currentLevel > Constants.TotalLevelInEachEpisode - 1)
                 {
                     Constants.currentLevel = Constants.TotalLevelInEachEpisode - 1;
+                    isLastLevelCompleted = true;
                 }
 
                 // The stored unlock is the index of the next level and only ever goes up, so

@@ -17,7 +17,7 @@ public class LevelLoader : MonoBehaviour
         {
             Instantiate(freePlayMode, new Vector3(0, 0, 0), Quaternion.identity);
         }
-        else if (Constants.currentLevel >= 0 && Constants.currentLevel < levelsArray.Length)
+        else if (Constants.currentLevel >= 0 && Constants.currentLevel < (Constants.Police_Mode ? levelsArrayPolice : levelsArray).Length)
         {
             if (Constants.Police_Mode)
             {

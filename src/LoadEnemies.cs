@@ -92,9 +92,9 @@ public class LoadEnemies : MonoBehaviour {
 
     bool isEnemyShowed()
     {
-        // enemyCounter only counts spawns. Once it passes the limit it is replaced by a recount of
-        // active enemies, and spawning resumes when deaths bring that count to the limit or below.
-        if (enemyCounter > maxEnemyLimitInScene)
+        // enemyCounter only counts spawns. Once it reaches the limit it is replaced by a recount of
+        // active enemies, and spawning resumes when deaths bring that count below the limit.
+        if (enemyCounter >= maxEnemyLimitInScene)
         {
             currentActiveEnemies = 0;
 
@@ -108,7 +108,7 @@ public class LoadEnemies : MonoBehaviour {
 
             enemyCounter = currentActiveEnemies;
 
-            if (enemyCounter <= maxEnemyLimitInScene)
+            if (enemyCounter < maxEnemyLimitInScene)
             {
                 return true;
             }

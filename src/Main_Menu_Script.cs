@@ -45,6 +45,11 @@ public class Main_Menu_Script : MonoBehaviour, IGSSInAppPurchases
 		GooglePlayCenterWrapper.onSignInSucceededEvent += signinSuccess;
 	}
 
+	void OnDisable ()
+	{
+		GooglePlayCenterWrapper.onSignInSucceededEvent -= signinSuccess;
+	}
+
 	IEnumerator loadScreenDisplay()
 	{
 		loadingScreenObject.SetActive (true);

@@ -237,7 +237,7 @@ public class GamePlayTests : GameTest
         Do("wait 1");
         Assert.Equal(new Vector3(-15, 0, 0).ToString(), At("PoliceMan2").ToString());
         Do("wait 5");
-        Assert.Equal(4, Engine.Live().Count(g => g.name.StartsWith("PoliceMan")));
+        Assert.Equal(3, Engine.Live().Count(g => g.name.StartsWith("PoliceMan")));
         Assert.Null(Find("Prisoner1"));
     }
 

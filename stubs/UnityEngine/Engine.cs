@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop: scene loading by registered builders, Awake/OnEnable/Start/
-// FixedUpdate/Update, coroutines on scaled time, agents, contacts and Instantiate. Engine itself is the
-// stand-in's own entry for the host and the tests (register a scene, run frames, press a key, list objects).
+// FixedUpdate/Update/OnDisable, coroutines on scaled time, agents, contacts and Instantiate. Engine itself
+// is the stand-in's own entry for the host and the tests (register a scene, run frames, press a key, list
+// objects).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -261,10 +262,14 @@ namespace UnityEngine
 
         static void Call(MonoBehaviour b, string name, params object[] args)
         {
-            if (!b.gameObject.Live)
+            if (b.gameObject.Live)
             {
-                return;
+                Invoke(b, name, args);
             }
+        }
+
+        static void Invoke(MonoBehaviour b, string name, params object[] args)
+        {
             (Type, string) key = (b.GetType(), name);
             if (!methods.TryGetValue(key, out MethodInfo method))
             {
@@ -316,12 +321,17 @@ namespace UnityEngine
             }
         }
 
-        // An object that goes inactive loses its coroutines.
+        // An object that goes inactive, or is unloaded with its scene, gets OnDisable and loses its
+        // coroutines.
         internal static void Deactivate(GameObject g)
         {
-            foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>())
+            foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList())
             {
-                b.enabledNow = false;
+                if (b.enabledNow)
+                {
+                    b.enabledNow = false;
+                    Invoke(b, "OnDisable");
+                }
                 b.routines.ForEach(r => r.dead = true);
                 b.routines.Clear();
             }
