@@ -1,5 +1,3 @@
-using PELDERIX.Analytics;
-using PELDERIX.Ads;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using AppodealAds.Unity.Api;
 using AppodealAds.Unity.Common;
-using PELDERIX.AdsManage;
 
 using System;
 
@@ -122,7 +119,7 @@ public class LevelSelectionScript : MonoBehaviour, IGSSInAppPurchases
             if (PlayerPrefs.GetInt("MAds", 0) != 1)
             {
                 Debug.Log("Interstitial Call Sent Now Show Ad = AppExit Interstitial");
-                ConsoliPELDERIXUtills.showExitAd();
+                ConsoliGSSUtills.showExitAd();
             }
             backButton();
         }

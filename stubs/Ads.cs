@@ -25,11 +25,6 @@ public class ConsoliGSSUtills
     }
 }
 
-// The same ads under their other name.
-public class ConsoliPELDERIXUtills : ConsoliGSSUtills
-{
-}
-
 public class ConsoliAds
 {
     public static readonly ConsoliAds Instance = new ConsoliAds();
@@ -46,18 +41,6 @@ public class ConsoliAds
     {
         return moreFunURL;
     }
-}
-
-namespace PELDERIX.Analytics
-{
-}
-
-namespace PELDERIX.Ads
-{
-}
-
-namespace PELDERIX.AdsManage
-{
 }
 
 namespace AppodealAds.Unity.Api
