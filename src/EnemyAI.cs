@@ -78,7 +78,6 @@ public class EnemyAI : MonoBehaviour
         // The z scale of the bar at spawn counts as full health. getPlayerHit shrinks it and
         // resetEnemy restores it.
         this.maxHealth = this.livebars[0].localScale.z;
-        this.initialPosition = default(Vector3);
         this.initialPosition = base.transform.position;
         this.setSubPlayer();
         this.nav = base.GetComponent<NavMeshAgent>();
@@ -182,8 +181,8 @@ public class EnemyAI : MonoBehaviour
             // player is gone and heads home, and the companion.
             if (!this.isSubPlayer && !this.isAlwaysTracking && this.patrolWayPoints[0] != null)
             {
-                float num = Vector3.Distance(base.transform.position, this.patrolWayPoints[0].position);
-                if (num < this.MinTrackingRange && !this.isStartTracking)
+                float distanceToPlayer = Vector3.Distance(base.transform.position, this.patrolWayPoints[0].position);
+                if (distanceToPlayer < this.MinTrackingRange && !this.isStartTracking)
                 {
                     this.isStartTracking = true;
                     this.isBackOnPosition = false;
@@ -201,7 +200,7 @@ public class EnemyAI : MonoBehaviour
                         base.rigidbody.useGravity = false;
                     }
                 }
-                else if (this.isStartTracking && num > this.MaxTrackingRange)
+                else if (this.isStartTracking && distanceToPlayer > this.MaxTrackingRange)
                 {
                     this.isStartTracking = false;
                     this.isBackOnPosition = true;
@@ -245,11 +244,11 @@ public class EnemyAI : MonoBehaviour
             }
             else if (this.isSubPlayer && this.patrolWayPoints[0] != null)
             {
-                float num2 = Vector3.Distance(base.transform.position, this.patrolWayPoints[0].position);
+                float distanceToPlayer = Vector3.Distance(base.transform.position, this.patrolWayPoints[0].position);
                 // The first time the player comes within MinTrackingRange, the companion is
                 // rescued. isAlwaysTracking then stays true, and the rename lets enemies pick it
                 // up in Update.
-                if (num2 < this.MinTrackingRange && !this.isStartTracking && !this.isAlwaysTracking)
+                if (distanceToPlayer < this.MinTrackingRange && !this.isStartTracking && !this.isAlwaysTracking)
                 {
                     this.isAlwaysTracking = true;
                     GameObject.Find("PrisonUnlockSound").GetComponent<AudioSource>().Play();
@@ -282,9 +281,9 @@ public class EnemyAI : MonoBehaviour
         if (this.isBackOnPosition)
         {
             this.isStartVoiceOverSound = false;
-            float num3 = Vector3.Distance(base.transform.position, this.initialPosition);
+            float distanceToHome = Vector3.Distance(base.transform.position, this.initialPosition);
             // Within 1.5 units of the spawn point counts as home, and all chase flags are cleared.
-            if (num3 < 1.5f)
+            if (distanceToHome < 1.5f)
             {
                 this.isBackOnPosition = false;
                 this.isStartWalking = false;
@@ -388,7 +387,7 @@ public class EnemyAI : MonoBehaviour
         }
         // Advances round-robin through the waypoints. With one waypoint it stays 0; with two it
         // alternates 0, 1, 0.
-        this.wayPointIndex = (this.wayPointIndex += 1) % this.patrolWayPoints.Length;
+        this.wayPointIndex = (this.wayPointIndex + 1) % this.patrolWayPoints.Length;
         // Only plain patrollers get their destination here. Trackers get theirs every step in
         // FixedUpdate.
         if (!this.isSubPlayer && !this.isAlwaysTracking && this.patrolWayPoints[this.wayPointIndex] != null)
@@ -497,24 +496,24 @@ public class EnemyAI : MonoBehaviour
         // Damage that brings health to exactly 0 counts as a death.
         if (this.currentHealth - pWeaponPower > 0)
         {
-            float num = 0f;
+            float barShrink = 0f;
             if (this.isSubPlayer)
             {
                 // Bar shrink is proportional to damage over level health. Example: maxHealth 1,
                 // enemy health 15 on level 0, damage 5 gives 1 * (5 / 0.15) / 100 ≈ 0.33.
-                num = this.maxHealth * ((float)pWeaponPower / ((float)Constants.playerHealthPerLevel[Constants.currentLevel] / 100f)) / 100f;
+                barShrink = this.maxHealth * (pWeaponPower / (Constants.playerHealthPerLevel[Constants.currentLevel] / 100f)) / 100f;
             }
             if (!this.isSubPlayer)
             {
-                num = this.maxHealth * ((float)pWeaponPower / ((float)Constants.enemyHealthPerLevel[Constants.currentLevel] / 100f)) / 100f;
+                barShrink = this.maxHealth * (pWeaponPower / (Constants.enemyHealthPerLevel[Constants.currentLevel] / 100f)) / 100f;
             }
             // Caps the shrink of a single hit at 1.5.
-            if (num > 1.5f)
+            if (barShrink > 1.5f)
             {
-                num = 1.5f;
+                barShrink = 1.5f;
             }
             this.currentHealth -= pWeaponPower;
-            this.livebars[0].localScale = new Vector3(this.livebars[0].localScale.x, this.livebars[0].localScale.y, this.livebars[0].localScale.z - num);
+            this.livebars[0].localScale = new Vector3(this.livebars[0].localScale.x, this.livebars[0].localScale.y, this.livebars[0].localScale.z - barShrink);
         }
         else
         {
@@ -578,16 +577,16 @@ public class EnemyAI : MonoBehaviour
             this.isStartVoiceOverHittingSound = false;
             // Range(1, 1000) returns 1..999, so the remainder is 0..3. A remainder of 0 falls
             // through to sound 4.
-            int num = UnityEngine.Random.Range(1, 1000) % 4;
-            if (num == 1)
+            int sound = UnityEngine.Random.Range(1, 1000) % 4;
+            if (sound == 1)
             {
                 GameObject.Find("EnemyLooking1Sound").GetComponent<AudioSource>().Play();
             }
-            else if (num == 2)
+            else if (sound == 2)
             {
                 GameObject.Find("EnemyLooking2Sound").GetComponent<AudioSource>().Play();
             }
-            else if (num == 3)
+            else if (sound == 3)
             {
                 GameObject.Find("EnemyLooking3Sound").GetComponent<AudioSource>().Play();
             }
@@ -605,12 +604,12 @@ public class EnemyAI : MonoBehaviour
             this.isStartVoiceOverHittingSound = true;
             // Only remainders 1 and 2 play, so about 2 in 5 attacks are voiced. The flag is set
             // either way, so there is no retry until playEnemyGettingSound clears it.
-            int num = UnityEngine.Random.Range(1, 1000) % 5;
-            if (num == 1)
+            int sound = UnityEngine.Random.Range(1, 1000) % 5;
+            if (sound == 1)
             {
                 GameObject.Find("EnemyHitting1Sound").GetComponent<AudioSource>().Play();
             }
-            else if (num == 2)
+            else if (sound == 2)
             {
                 GameObject.Find("EnemyHitting2Sound").GetComponent<AudioSource>().Play();
             }
