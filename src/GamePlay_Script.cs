@@ -389,12 +389,12 @@ public class GamePlay_Script : MonoBehaviour
             Time.timeScale = 1;
 
             //check if it is ok to show rate us scene: show after completing level 3.
-            int trafficLevelAlreadyRated = PlayerPrefs.GetInt("AlreadyRated");
+            int alreadyRated = PlayerPrefs.GetInt("AlreadyRated");
 
             // currentLevel has already been advanced, so 3 here means the level at index 2 was
             // just finished. The flag is saved before the dialog opens, so the prompt appears at
             // most once.
-            if (trafficLevelAlreadyRated == 0 && Constants.currentLevel == 3)
+            if (alreadyRated == 0 && Constants.currentLevel == 3)
             {
                 PlayerPrefs.SetInt("AlreadyRated", 1);
                 ShowRateDialog();
@@ -431,7 +431,7 @@ public class GamePlay_Script : MonoBehaviour
     {
         GameObject.Find("Button").GetComponent<AudioSource>().Play();
 
-        bool IsNoEnoughCashOrCoins = false;
+        bool IsEnoughCashOrCoins = false;
 
         // This scans only weapons after the current one. Indices up to 5 are priced in cash and
         // higher ones in coins. Finding an affordable locked weapon sends the player to MainMenu,
@@ -440,18 +440,18 @@ public class GamePlay_Script : MonoBehaviour
         {
             if (i <= 5 && Constants.playerWeaponStatus[i] == false && Constants.CashInHand >= Constants.playerWeaponPrices[i])
             {
-                IsNoEnoughCashOrCoins = true;
+                IsEnoughCashOrCoins = true;
                 break;
             }
             else if (i > 5 && Constants.playerWeaponStatus[i] == false && Constants.CoinsInHand >= Constants.playerWeaponPrices[i])
             {
-                IsNoEnoughCashOrCoins = true;
+                IsEnoughCashOrCoins = true;
                 break;
             }
         }
 
 
-        if (IsNoEnoughCashOrCoins)
+        if (IsEnoughCashOrCoins)
         {
             Application.LoadLevel("MainMenu");
         }

@@ -12,7 +12,6 @@ public class GateOpenClose : MonoBehaviour
     void Start()
     {
         // This replaces any Inspector value with the world position the gate has at Start.
-        startingPostion = new Vector3();
         startingPostion = this.transform.position;
     }
 

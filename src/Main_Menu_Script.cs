@@ -351,18 +351,18 @@ public class Main_Menu_Script : MonoBehaviour, IGSSInAppPurchases
 							pWeapon.transform.GetChild (j).gameObject.SetActive (false);				
 						} else if (pWeapon.transform.GetChild (j).gameObject.name == "Equipped") {
 							if (GameObject.Find ("Equipped")) {
-								Transform tycoon = GameObject.Find ("Equipped").transform.parent;
-								for (int k = 0; k < tycoon.childCount; k++) {
-									if (tycoon.GetChild (k).gameObject.name == "Currency") {
-										tycoon.GetChild (k).gameObject.SetActive (false);				
-									} else if (tycoon.GetChild (k).gameObject.name == "Lock") {
-										tycoon.GetChild (k).gameObject.SetActive (false);				
-									} else if (tycoon.GetChild (k).gameObject.name == "Equip") {
-										tycoon.GetChild (k).gameObject.SetActive (true);				
-									} else if (tycoon.GetChild (k).gameObject.name == "Equipped") {
-										tycoon.GetChild (k).gameObject.SetActive (false);				
-									} else if (tycoon.GetChild (k).gameObject.name == "Price") {
-										tycoon.GetChild (k).gameObject.SetActive (false);				
+								Transform equippedWeapon = GameObject.Find ("Equipped").transform.parent;
+								for (int k = 0; k < equippedWeapon.childCount; k++) {
+									if (equippedWeapon.GetChild (k).gameObject.name == "Currency") {
+										equippedWeapon.GetChild (k).gameObject.SetActive (false);				
+									} else if (equippedWeapon.GetChild (k).gameObject.name == "Lock") {
+										equippedWeapon.GetChild (k).gameObject.SetActive (false);				
+									} else if (equippedWeapon.GetChild (k).gameObject.name == "Equip") {
+										equippedWeapon.GetChild (k).gameObject.SetActive (true);				
+									} else if (equippedWeapon.GetChild (k).gameObject.name == "Equipped") {
+										equippedWeapon.GetChild (k).gameObject.SetActive (false);				
+									} else if (equippedWeapon.GetChild (k).gameObject.name == "Price") {
+										equippedWeapon.GetChild (k).gameObject.SetActive (false);				
 									}
 								}
 							}
